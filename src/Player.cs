@@ -103,13 +103,14 @@ public class Player : MonoBehaviour
 					khoangcach = TinhKhoangCach ();
 					// A swipe down drops the pair straight onto the highest blocker beneath it in
 					// one step.
-					transform.Translate (0, -khoangcach, 0);
+					// Moved in world space: Translate would move in the turned pair's own space.
+					transform.position += new Vector3 (0, -khoangcach, 0);
 					CapNhatChoLuoi ();
 				}
 				// Gravity step every loadCamera._chuky seconds; if it fails, the pair moves back
 				// up and is locked in place.
 				if (Time.time - fall >= loadCamera._chuky) {
-					transform.Translate (0, -1, 0);   
+					transform.position += new Vector3 (0, -1, 0);
 					if (ViTriCoHieuLuc ()) {
 						CapNhatChoLuoi ();
 					} else {

@@ -41,7 +41,10 @@ public class QuanTriGame : MonoBehaviour
 
 	void OnEnable ()
 	{
-		SceneManager.sceneLoaded += TaiNapCanh;
+		// A copy that destroyed itself in Awake still gets OnEnable; only the kept manager listens.
+		if (instance == this) {
+			SceneManager.sceneLoaded += TaiNapCanh;
+		}
 	}
 
 	void OnDisable ()
