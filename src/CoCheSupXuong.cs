@@ -23,9 +23,7 @@ public class CoCheSupXuong {
 	/// </summary>
 	public MatchInfo GetMatchInfo (ChiTiet ct)
 	{
-		MatchInfo info = new MatchInfo ();
-		info.match = Day (ct, 1, 0).Union (Day (ct, 0, 1)).ToList ();
-		return info;
+		return new MatchInfo { match = Day (ct, 1, 0).Union (Day (ct, 0, 1)).ToList () };
 	}
 
 	/// <summary>

@@ -75,7 +75,7 @@ public class GameTests
 	{
 		Lap ('d', "V....Dxx", ".....x");
 		Lenh ("down", "wait 1.5");
-		Assert.All (Enumerable.Range (1, 7), x => Assert.True (O (x, 0) == null && O (x, 1) == null));
+		Assert.All (Enumerable.Range (1, 7), x => Assert.True (O (x, 0) is null && O (x, 1) is null));
 		Assert.Equal (1, SoDoQuanLy.slAllKeThu);
 		Assert.Equal ("1", Diem ());
 		Assert.Contains ("0", Choi ());

@@ -8,11 +8,7 @@ namespace UnityEngine
 	public struct Vector2
 	{
 		public float x, y;
-		public Vector2 (float x, float y)
-		{
-			this.x = x;
-			this.y = y;
-		}
+		public Vector2 (float x, float y) => (this.x, this.y) = (x, y);
 		public static Vector2 one => new Vector2 (1, 1);
 		public static Vector2 operator - (Vector2 v) => new Vector2 (-v.x, -v.y);
 	}
@@ -20,12 +16,7 @@ namespace UnityEngine
 	public struct Vector3
 	{
 		public float x, y, z;
-		public Vector3 (float x, float y, float z = 0)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = z;
-		}
+		public Vector3 (float x, float y, float z = 0) => (this.x, this.y, this.z) = (x, y, z);
 		public static Vector3 operator + (Vector3 a, Vector3 b) => new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator - (Vector3 a, Vector3 b) => new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z);
 		public static implicit operator Vector2 (Vector3 v) => new Vector2 (v.x, v.y);
