@@ -65,11 +65,14 @@ public class CoCheSupXuong {
 		for (int x = 0; x < SoDoQuanLy.cot; x++) {
 			for (int y = 1; y < SoDoQuanLy.dong; y++) {
 				ChiTiet ct = SoDoQuanLy.array2ChiTiet [x, y];
+				if (ct == null || KeThuTypeHoTro.ContainsKeThu (ct.typeKeThu)) {
+					continue;
+				}
 				int d = y;
 				while (d > 0 && SoDoQuanLy.array2ChiTiet [x, d - 1] == null) {
 					d--;
 				}
-				if (ct != null && d < y && !KeThuTypeHoTro.ContainsKeThu (ct.typeKeThu)) {
+				if (d < y) {
 					SoDoQuanLy.array2ChiTiet [x, d] = ct;
 					SoDoQuanLy.array2ChiTiet [x, y] = null;
 					ct.GanDongCot (x, d);
