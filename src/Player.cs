@@ -74,11 +74,13 @@ public class Player : MonoBehaviour
 					if (!ViTriCoHieuLuc ()) {
 						transform.position += new Vector3 (1, 0, 0);
 						Xoay ();
+						DaoNguoc ();
 					}
 				} else {
-					// Rotating twice more returns the pair to its original orientation, because
-					// Xoay alternates +90 and -90.
+					// Rotating back and swapping the children again returns the pair to its
+					// original orientation, because Xoay alternates +90 and -90.
 					Xoay ();
+					DaoNguoc ();
 				}
 			} else {
 				if (ngang == -1) {
