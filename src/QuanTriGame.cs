@@ -152,11 +152,7 @@ public class QuanTriGame : MonoBehaviour
 
 	void InitGameBig ()
 	{
-		// Integer division happens before the conversion to float, so rounding has no effect; 24 /
-		// 5 gives 4.
-		float taochuky = level / 5;
-		int levelldem = Mathf.RoundToInt (taochuky);
-		boardScript.SetupLevel (levelldem, tangKeThu);
+		boardScript.SetupLevel (level / 5, tangKeThu);
 		boardScript.taoPlayerChild ();
 		mnUI.GanGtriText ();
 		mnUI.ShowText ();
