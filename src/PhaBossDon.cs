@@ -8,16 +8,16 @@ public class PhaBossDon : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		StartCoroutine (HuyOjb ());	
+		StartCoroutine (HuyObj ());	
 	}
 
 	void OnTriggerEnter2D (Collider2D other)
 	{
 		if (other.gameObject.CompareTag ("Boss")) {
 			SoundGameCr.amthanhGame.TiengHieuUng (5);
-			ChiTiet chitOBss = other.gameObject.GetComponent<ChiTiet> ();
+			ChiTiet chiTietBoss = other.gameObject.GetComponent<ChiTiet> ();
 			// The boss's cell is replaced before the boss object is destroyed.
-			QuanTriGame.instance.ThayTheKeDich (chitOBss.TypeID, chitOBss.Cot, chitOBss.Dong);
+			QuanTriGame.instance.ThayTheKeDich (chiTietBoss.TypeID, chiTietBoss.Cot, chiTietBoss.Dong);
 			GameObject vuno = Instantiate (QuanTriGame.instance.noMonter, other.transform.position, Quaternion.identity) as GameObject;
 			Destroy (vuno, 1);
 			Destroy (other.gameObject);
@@ -26,7 +26,7 @@ public class PhaBossDon : MonoBehaviour {
 			Destroy (gameObject);
 		}
 	}
-	IEnumerator HuyOjb ()
+	IEnumerator HuyObj ()
 	{
 		yield return new WaitForSeconds (6f);
 		Destroy (this.gameObject);
