@@ -6,7 +6,7 @@ public class MatchInfo {
 
 	public List<ChiTiet> match = new List<ChiTiet> ();
 
-	public bool vailMatch {
+	public bool validMatch {
 		get { return match.Count >= SoDoQuanLy.minMatch; }
 	}
 }

@@ -262,11 +262,11 @@ public class Player : MonoBehaviour
 		IEnumerable<ChiTiet> tonghop = null;
 		// Matches from both pieces are merged with Union so a piece shared by both is not handled
 		// twice.
-		if (match1.vailMatch && match2.vailMatch) {
+		if (match1.validMatch && match2.validMatch) {
 			tonghop = match1.match.Union (match2.match);
-		} else if (match1.vailMatch) {
+		} else if (match1.validMatch) {
 			tonghop = match1.match;
-		} else if (match2.vailMatch) {
+		} else if (match2.validMatch) {
 			tonghop = match2.match;
 		}
 		// Cascade loop: clear, let pieces fall, then look for new triples until none remain.

@@ -192,7 +192,7 @@ public class GameTests
 	{
 		Lap ('d', "ddxd...v", ".......v", "...Dd..v");
 		CoCheSupXuong s = new CoCheSupXuong ();
-		Assert.False (s.GetMatchInfo (O (0, 0)).vailMatch);
+		Assert.False (s.GetMatchInfo (O (0, 0)).validMatch);
 		Assert.Null (s.GetMatchInfo (new[] { O (0, 0), O (3, 0) }));
 		Assert.Equal (3, s.GetMatchInfo (O (7, 1)).match.Count);
 		ChiTiet d = O (4, 2);
